@@ -11,6 +11,9 @@ public enum FLabelAlignment {
 /// Single-touch receivers get each phase separately. Multi-touch receivers get all touches in one
 /// array.
 /// </summary>
+public class FLetterQuad {
+}
+
 public interface FSingleTouchableInterface {
     bool HandleSingleTouchBegan( FTouch touch );
     void HandleSingleTouchMoved( FTouch touch );

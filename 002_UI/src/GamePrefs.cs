@@ -61,7 +61,7 @@ public class GamePrefs : MonoBehaviour
     public static bool GetMotoAvailable(MotoEnum moto)
     {
         // The first bike is always unlocked and never read from prefs.
-        if (moto == MotoEnum.Moto1)
+        if (moto == MotoEnum.Harley)
         {
             return true;
         }

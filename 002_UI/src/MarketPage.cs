@@ -126,13 +126,13 @@ class MarketPage : Page
 	void HandlePreviousButtonPress (FButton button)
 	{
 		// Cycling wraps around: before the first bike comes ninja, and after ninja comes harley.
-		m_selectedMoto = (m_selectedMoto > 0) ?  m_selectedMoto - 1 : MotoEnum.ninja;	
+		m_selectedMoto = (m_selectedMoto > 0) ?  m_selectedMoto - 1 : MotoEnum.Race;	
 		RefreshSelection();
 	}
 	
 	void HandleNextButtonPress (FButton button)
 	{	
-		m_selectedMoto = (m_selectedMoto < MotoEnum.ninja) ?  m_selectedMoto + 1 : MotoEnum.harley;		
+		m_selectedMoto = (m_selectedMoto < MotoEnum.Race) ?  m_selectedMoto + 1 : MotoEnum.Harley;		
 		RefreshSelection();		
 	}
 	
