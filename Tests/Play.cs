@@ -49,6 +49,13 @@ static class Play
 		Do("press Space");
 		return Find<Player>("Player");
 	}
+
+	/// <summary>Puts a car on the player, who runs into it on the next frame.</summary>
+	public static void Crash(Player player)
+	{
+		UnityEngine.Object.Instantiate(UnityEngine.Object.FindObjectOfType<Spawner>().enemiesPrefab[0], player.transform.position, Quaternion.identity);
+		Do("wait 0.1");
+	}
 }
 
 /// <summary>The promotion server stand-in: stubs/promo served by python3's http.server on loopback, with PROMO_URL pointed at it.</summary>

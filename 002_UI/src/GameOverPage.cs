@@ -128,10 +128,6 @@ public class GameOverPage : Page
 
 	void showStats()
 	{
-		// Resetting here makes the death_count % 2 check below depend on deaths since the last
-		// stats screen. It is 1 after a plain death, so the banner shows, and 2 after one video
-		// continue, so the interstitial shows.
-		death_count = 0;
 		videoRewardUsed = false;
 
 		//sprites
@@ -193,6 +189,11 @@ public class GameOverPage : Page
 			m_exitButton.SignalPress += HandleExitButtonPress;
 			m_tryAgainButton.SignalPress += HandleTryAgainButtonPress;
 		}
+
+		// Resetting after the death_count % 2 check above makes it depend on deaths since the last
+		// stats screen. It is 1 after a plain death, so the banner shows, and 2 after one video
+		// continue, so the interstitial shows.
+		death_count = 0;
 	}
 	
 	void HandleExitButtonPress (FButton button)

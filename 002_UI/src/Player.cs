@@ -112,7 +112,9 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-		if (Game.status != StatusEnum.Play || m_moto == null)
+		// The crashed bike is destroyed only at the end of the frame, so m_has_hit keeps this frame
+		// from restarting the motor that the crash stopped.
+		if (Game.status != StatusEnum.Play || m_moto == null || m_has_hit)
         {
 			return;
 		}
