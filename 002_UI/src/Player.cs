@@ -66,7 +66,8 @@ public class Player : MonoBehaviour
 
     void LoopPointReached(float distance)
     {
-        transform.Translate(0, 0, -distance);
+        // Straight back along the road: Translate would move along the bike's own, steered axes.
+        transform.position = transform.position - new Vector3(0, 0, distance);
     }
 
     void ResetMoto(bool resurected)
