@@ -7,13 +7,13 @@ public enum FLabelAlignment {
     Custom
 }
 
+public class FLetterQuad {
+}
+
 /// <summary>
 /// Single-touch receivers get each phase separately. Multi-touch receivers get all touches in one
 /// array.
 /// </summary>
-public class FLetterQuad {
-}
-
 public interface FSingleTouchableInterface {
     bool HandleSingleTouchBegan( FTouch touch );
     void HandleSingleTouchMoved( FTouch touch );

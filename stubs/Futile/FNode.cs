@@ -1,5 +1,4 @@
 // A small working replacement of Futile, written from its callers.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -150,7 +149,6 @@ public class FLabel : FNode
 
 	public FLabel(string fontName, string text)
 	{
-		if (!Futile.atlasManager.fonts.Contains(fontName)) throw new Exception("Futile: no font named " + fontName);
 		this.text = text;
 	}
 }

@@ -127,7 +127,6 @@ public class FAtlasElement
 public class FAtlasManager
 {
 	Dictionary<string, FAtlasElement> elements = new Dictionary<string, FAtlasElement>();
-	internal HashSet<string> fonts = new HashSet<string>();
 
 	// The data file holds one element a line: name width height.
 	public void LoadAtlas(string path)
@@ -146,7 +145,6 @@ public class FAtlasManager
 
 	public void LoadFont(string name, string elementName, string configPath, float offsetX, float offsetY)
 	{
-		fonts.Add(name);
 	}
 
 	public FAtlasElement GetElementWithName(string name)

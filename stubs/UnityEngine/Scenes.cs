@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal SceneData data;
-		public string name { get { return data?.name; } }
 		public bool isLoaded { get { return data != null && data.loaded; } }
 		public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.ToArray(); }
 	}
