@@ -17,7 +17,6 @@ public class Futile : MonoBehaviour
 
 	Vector2 origin;
 	FSingleTouchableInterface touchTarget;
-	Vector2 lastTouch;
 
 	void Awake()
 	{
@@ -65,8 +64,6 @@ public class Futile : MonoBehaviour
 		touch.fingerId = 0;
 		touch.tapCount = 1;
 		touch.position = new Vector2(mouse.x - Screen.width * origin.x, mouse.y - Screen.height * origin.y);
-		bool moved = touch.position.x != lastTouch.x || touch.position.y != lastTouch.y;
-		lastTouch = touch.position;
 
 		if (Input.GetMouseButtonDown(0))
 		{
@@ -84,7 +81,7 @@ public class Futile : MonoBehaviour
 		}
 		else if (touchTarget != null && Input.GetMouseButton(0))
 		{
-			touch.phase = moved ? TouchPhase.Moved : TouchPhase.Stationary;
+			touch.phase = TouchPhase.Moved;
 			touchTarget.HandleSingleTouchMoved(touch);
 		}
 		if (touchTarget != null && Input.GetMouseButtonUp(0))
