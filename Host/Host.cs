@@ -23,6 +23,8 @@ public static class Host
 
 	public static void Boot()
 	{
+		var screen = Environment.GetEnvironmentVariable("SCREEN")?.Split('x');
+		if (screen != null) Screen.SetResolution(int.Parse(screen[0]), int.Parse(screen[1]), true);
 		Scenes.Register();
 		SceneManager.LoadSceneAsync("CrossPromotion", LoadSceneMode.Single);
 		PlayerLoop.Step(Frame);
@@ -50,11 +52,15 @@ public static class Host
 		PlayerLoop.Step(Frame);
 	}
 
-	/// <summary>Game.status, the Futile stage's nodes in draw order, and the active root objects of the loaded scenes.</summary>
+	/// <summary>Game.status, the Futile stage's nodes in draw order, the cameras, and the active root objects of the loaded scenes.</summary>
 	public static string Show()
 	{
 		var text = new StringBuilder("status " + Game.status + "\n");
 		if (Futile.stage != null) ShowNode(text, Futile.stage, "");
+		var rig = UnityEngine.Object.FindObjectOfType<CameraController>();
+		foreach (var camera in rig == null ? new Camera[0] : new[] { rig.Camera1, rig.Camera2, Futile.instance.camera })
+			text.AppendFormat(CultureInfo.InvariantCulture, "camera {0} {1} rect {2:0.#####} {3:0.#####} {4:0.#####} {5:0.#####} tilt {6:0.##}\n", camera.name, camera.enabled ? "on" : "off",
+				camera.rect.x, camera.rect.y, camera.rect.width, camera.rect.height, camera.transform.eulerAngles.x);
 		for (int i = 0; i < SceneManager.sceneCount; i++)
 			foreach (var root in SceneManager.GetSceneAt(i).GetRootGameObjects())
 				if (root.activeInHierarchy) text.Append("object " + root.name + " " + root.transform.position + "\n");
@@ -67,7 +73,7 @@ public static class Host
 		string shows = button != null ? button.sprite.element.name
 			: node is FSprite ? ((FSprite)node).element.name
 			: node is FLabel ? "\"" + ((FLabel)node).text + "\"" : "";
-		text.AppendFormat(CultureInfo.InvariantCulture, "{0}{1} {2} {3:0.##} {4:0.##} {5:0.##}\n", indent, node.GetType().Name, shows, node.x, node.y, node.alpha);
+		text.AppendFormat(CultureInfo.InvariantCulture, "{0}{1} {2} {3:0.##} {4:0.##} {5:0.##} {6:0.##}\n", indent, node.GetType().Name, shows, node.x, node.y, node.alpha, node.scale);
 		var container = node as FContainer;
 		if (container != null && button == null)
 			for (int i = 0; i < container.GetChildCount(); i++) ShowNode(text, container.GetChildAt(i), indent + "  ");

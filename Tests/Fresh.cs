@@ -48,6 +48,7 @@ static class Fresh
 			Console.SetOut(console);
 			Environment.SetEnvironmentVariable("OFFLINE", null);
 			Environment.SetEnvironmentVariable("PROMO_URL", null);
+			Environment.SetEnvironmentVariable("RELEASE", null);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -107,9 +108,9 @@ public class PagesTests
 	});
 
 	[Fact]
-	public void WithTheAndroidPluginOnTheAdsReachIt() => Fresh.Run(() =>
+	public void InAReleaseBuildTheAdsReachTheAndroidPluginAndItsAnswerDecides() => Fresh.Run(() =>
 	{
-		AdsController.AndroidStudioProyect = true;
+		Environment.SetEnvironmentVariable("RELEASE", "1");
 		var player = Play.Ride();
 		Play.Do("press Escape");
 		var calls = Play.Output().Split('\n').Where(l => l.StartsWith("android: com.game.LoadLibraries.")).Select(l => l.Substring(32));
@@ -119,7 +120,7 @@ public class PagesTests
 		Play.Do("wait 40", "touch 340 250", "untouch", "wait 0.5");
 		Assert.Contains("android: com.game.LoadLibraries.ShowVideoRewardUnity", Play.Output());
 		Assert.Equal(StatusEnum.End, Game.status);
-		GameObject.Find("AdsController").GetComponent<AdsController>().VideoRewardResult("true");
-		Assert.Equal(StatusEnum.Play, Game.status);
+		Assert.Contains("gameover/try-again-btn", Host.Show());
+		Assert.DoesNotContain("prompt-video", Host.Show());
 	});
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, not Unity itself: the device (screen, network, storage, log,
 // sound, cameras, downloads and the Android plug-in bridge), headless. It prints what a device
-// would show or play.
+// would show or play. The plug-in's rewarded video is never watched: it answers "false".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +39,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
+		/// <summary>The setting RELEASE=1 makes this a release build.</summary>
+		public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("RELEASE") != "1"; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 	}
 
@@ -168,11 +169,20 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
 	}
 
-	/// <summary>The Android plug-in bridge: prints the class and the method called.</summary>
+	/// <summary>
+	/// The Android plug-in bridge: prints the class and the method called. A rewarded video answers
+	/// at once as not watched, sending "false" to AdsController's VideoRewardResult as the plug-in's
+	/// UnitySendMessage does.
+	/// </summary>
 	public class AndroidJavaClass
 	{
 		readonly string m_className;
 		public AndroidJavaClass(string className) { m_className = className; }
-		public void CallStatic(string methodName, params object[] args) { Console.WriteLine("android: " + m_className + "." + methodName); }
+
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Console.WriteLine("android: " + m_className + "." + methodName);
+			if (methodName == "ShowVideoRewardUnity") PlayerLoop.Send(GameObject.Find("AdsController"), "VideoRewardResult", "false");
+		}
 	}
 }
