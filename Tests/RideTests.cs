@@ -27,7 +27,8 @@ public class RideTests
 		Assert.Equal(150, player.Speed);
 		Play.Do("untouch", "wait 2");
 		Assert.Equal(50, player.Speed);
-		Assert.Matches("FLabel \"[4-7]\\d\\d\" -210 380", Host.Show());
+		Assert.InRange(GamePrefs.Score, player.transform.position.z - 2, player.transform.position.z);
+		Assert.Matches("FLabel \"[7-9]\\d\\d\" -210 380", Host.Show());
 		Assert.True(motor.loop && motor.isPlaying);
 		Assert.Single(Play.Output().Split('\n'), l => l == "sound: play harley-engine");
 	});
@@ -40,6 +41,7 @@ public class RideTests
 		Assert.InRange(player.transform.position.x, -0.5f, 8.9f);
 		Play.Do("wait 9");
 		Assert.Equal(9, player.transform.position.x);
+		Assert.Equal(Quaternion.identity, player.transform.rotation);
 		Play.Do("tilt -0.3", "wait 20");
 		Assert.Equal(-11, player.transform.position.x);
 	});
@@ -92,19 +94,9 @@ public class RideTests
 		var player = Play.Ride();
 		Play.Do("wait 9");
 		float z = player.transform.position.z + 200;
-		var prefab = Object.FindObjectOfType<Spawner>().enemiesPrefab[0];
-		System.Func<int, float, float, Enemy> place = (lane, ahead, speedFactor) =>
-		{
-			var car = Object.Instantiate(prefab, new Vector3(Spawner.rails[lane], 0, z + ahead), Quaternion.identity);
-			var box = prefab.GetComponent<BoxCollider>();
-			car.bounds = new Bounds(box.center + car.transform.position, box.size);
-			car.Pos = lane;
-			car.speedFactor = speedFactor;
-			return car;
-		};
-		var slow = place(0, 40, 0);
-		var blocked = place(0, 0, 1);
-		var beside = place(1, -29, 0);
+		var slow = Place(0, z + 40, 0);
+		var blocked = Place(0, z, 1);
+		var beside = Place(1, z - 29, 0);
 		Play.Do("wait 2");
 		Assert.Equal(0, blocked.Pos);
 		Assert.Equal(slow.translateDirection.z, blocked.translateDirection.z);
@@ -114,6 +106,30 @@ public class RideTests
 		Assert.Equal(1, blocked.Pos);
 		Assert.Equal(Spawner.rails[1], blocked.transform.position.x);
 	});
+
+	[Fact]
+	public void ACarSlowingBackOnceTheCarOnItsRightIsGoneTurnsRightHoldingTheTurningLock() => Fresh.Run(() =>
+	{
+		var player = Play.Ride();
+		Play.Do("wait 9");
+		var car = Place(0, player.transform.position.z + 200, 0.5f);
+		Place(1, player.transform.position.z + 190, 0);
+		for (int frame = 0; frame < 300 && car.Pos == 0; frame++) Play.Do("wait 0.034");
+		Assert.Equal(Enemy.EnemyStateEnum.turning_right, car.state);
+		Assert.True(Enemy.enemyTurning);
+		Assert.InRange(car.last_turn_at, Time.time - 0.1f, Time.time);
+	});
+
+	static Enemy Place(int lane, float z, float speedFactor)
+	{
+		var prefab = Object.FindObjectOfType<Spawner>().enemiesPrefab[0];
+		var car = Object.Instantiate(prefab, new Vector3(Spawner.rails[lane], 0, z), Quaternion.identity);
+		var box = prefab.GetComponent<BoxCollider>();
+		car.bounds = new Bounds(box.center + car.transform.position, box.size);
+		car.Pos = lane;
+		car.speedFactor = speedFactor;
+		return car;
+	}
 
 	[Fact]
 	public void RidingThroughACoinAddsTenMoneyPlaysItsSoundOnceAndRemovesIt() => Fresh.Run(() =>

@@ -95,7 +95,9 @@ public class Enemy : MonoBehaviour
 			// resumes normal cruising.
 			if (translateDirection.z < this.Speed) {
 				if (can_turn && can_turn_right) {
+					last_turn_at = Time.time;
 					state = EnemyStateEnum.turning_right;
+					enemyTurning = true;
 					translateDirection.x = SideSpeed;
 					Pos++;
 				} else {

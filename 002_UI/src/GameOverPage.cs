@@ -98,7 +98,8 @@ public class GameOverPage : Page
 				   onComplete((atween) => 
 				   {
 						// Both prompt buttons are removed only after the fade, so they stay
-						// pressable for the 0.2 s it takes.
+						// pressable for the 0.2 s it takes; only the first fade to end acts.
+						if (m_prompt2.container == null) return;
 						RemoveChild(m_prompt); 
 						RemoveChild(m_prompt2);
 						showStats();
@@ -114,6 +115,7 @@ public class GameOverPage : Page
 				      new TweenConfig().floatProp("alpha", 0).
 				      onComplete((atween) => 
 				           {
+								if (m_prompt2.container == null) return;
 								RemoveChild(m_prompt); 
 								RemoveChild(m_prompt2);
 

@@ -49,6 +49,8 @@ public class Player : MonoBehaviour
     bool m_has_hit;
     
     float m_xAxis;
+
+    float m_scoreFraction;
     
     void Awake()
     {
@@ -122,9 +124,11 @@ public class Player : MonoBehaviour
 
 		UpdateSpeed();
 
-        // Score adds whole units per frame; the fraction is dropped, so very small frame steps add
-        // nothing.
-        GamePrefs.Score += (int)(Speed * Time.deltaTime);
+        // Score adds whole units per frame; the fraction is carried to the next frame, so small
+        // frame steps still add up.
+        m_scoreFraction += Speed * Time.deltaTime;
+        GamePrefs.Score += (int)m_scoreFraction;
+        m_scoreFraction -= (int)m_scoreFraction;
 
         Vector3 rot = transform.eulerAngles;
         // Steering is yaw from the smoothed tilt, so the forward Translate below also moves the
@@ -191,12 +195,12 @@ public class Player : MonoBehaviour
 		// Hard road edges at x -11 and 9; hitting either one overwrites the rotation.
 		if (pos.x < -11) {
 			pos.x = -11;
-			transform.rotation = new Quaternion(0, 0, 0, 0);
+			transform.rotation = Quaternion.identity;
 		}
         
 		if (pos.x > 9) {
 			pos.x = 9;
-			transform.rotation = new Quaternion(0, 0, 0, 0);
+			transform.rotation = Quaternion.identity;
 		}
 
         transform.position = pos;

@@ -56,6 +56,8 @@ class Spawner : MonoBehaviour
 
     void OnDestroy()
     {
+        Hermes.RemoveListener<bool>(HermesEvent.StartGame, StartGame);
+        Hermes.RemoveListener<Coin>(HermesEvent.GotCoin, GotCoin);
         Hermes.RemoveListener<float>(HermesEvent.LoopPointReached, LoopPointReached);
     }
 

@@ -39,7 +39,9 @@ namespace UI
 		
 		public void OnPointerClick (PointerEventData eventData)
 		{
-			Application.OpenURL (m_url);
+			// A tap before the link has downloaded only leaves the splash.
+			if (m_url != null)
+				Application.OpenURL (m_url);
 			CrossPromotion.EnableSceneGame ();
 		}
 	}
