@@ -24,7 +24,7 @@ public class AdsController : MonoBehaviour {
 	/// </summary>
 	public static void ShowInterstitial(){
 		if(AndroidStudioProyect){
-			AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
+			using AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
 			unityplayer.CallStatic ("ShowInterstitialUnity");
 		}
 	}
@@ -33,7 +33,7 @@ public class AdsController : MonoBehaviour {
 	/// </summary>
 	public static void ShowVideo(){
 		if(AndroidStudioProyect){
-			AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
+			using AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
 			unityplayer.CallStatic ("ShowVideoUnity");
 		}
 	}
@@ -45,7 +45,7 @@ public class AdsController : MonoBehaviour {
 		
 		if (AndroidStudioProyect) {
 			Debug.Log("Reward "+reward);
-			AndroidJavaClass unityplayer = new AndroidJavaClass ("com.game.LoadLibraries");
+			using AndroidJavaClass unityplayer = new AndroidJavaClass ("com.game.LoadLibraries");
 			unityplayer.CallStatic ("ShowVideoRewardUnity");
 		} else{
 		    Debug.Log("Reward debug");
@@ -62,7 +62,7 @@ public class AdsController : MonoBehaviour {
 	}
 	public static void ShowBanner(){
 		if(AndroidStudioProyect){
-			AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
+			using AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
 			unityplayer.CallStatic ("ShowBannerUnity");
 		}
 	}
@@ -71,7 +71,7 @@ public class AdsController : MonoBehaviour {
 	/// </summary>
 	public static void HideBanner(){
 		if(AndroidStudioProyect){
-			AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
+			using AndroidJavaClass unityplayer = new AndroidJavaClass("com.game.LoadLibraries");
 			unityplayer.CallStatic ("HideBannerUnity");
 		}
 	}

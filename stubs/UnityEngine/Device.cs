@@ -174,10 +174,13 @@ namespace UnityEngine
 	/// at once as not watched, sending "false" to AdsController's VideoRewardResult as the plug-in's
 	/// UnitySendMessage does.
 	/// </summary>
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
 		readonly string m_className;
 		public AndroidJavaClass(string className) { m_className = className; }
+
+		// No Java reference is held here, so there is nothing to release.
+		public void Dispose() { }
 
 		public void CallStatic(string methodName, params object[] args)
 		{
