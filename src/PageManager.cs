@@ -32,8 +32,8 @@ public class PageManager : MonoBehaviour
 		// Letterboxes every camera to the target aspect ratio. For example, a 480x800 target (0.6)
 		// on a 1080x1920 screen (0.5625) gives maxAspect 0.9375. Since that is below 1, the view
 		// keeps full width, takes 93.75% of the height and is centred vertically.
-		float targetAspect = (float)widthResolution / (float)heightResolution;
-		float curAspect = (float)Screen.width / (float)Screen.height;
+		float targetAspect = (float)widthResolution / heightResolution;
+		float curAspect = (float)Screen.width / Screen.height;
 		float maxAspect = curAspect / targetAspect;
 		
 		CameraController ct = GameObject.FindObjectOfType<CameraController>();

@@ -214,7 +214,7 @@ public class Player : MonoBehaviour
         if (enemy != null && !m_has_hit)
 		{
 			m_has_hit = true;
-			var newRagdoll = (GameObject)Instantiate(m_moto.ragdoll, transform.position + Vector3.up * 4, transform.rotation);
+			var newRagdoll = Instantiate(m_moto.ragdoll, transform.position + Vector3.up * 4, transform.rotation);
 			newRagdoll.transform.Find("moto").GetComponent<Rigidbody>().velocity = new Vector3(0, 1, 40);
             newRagdoll.transform.Find("pelvis").GetComponent<Rigidbody>().velocity = new Vector3(0, 1, 50);
             Destroy(m_moto.gameObject);
