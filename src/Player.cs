@@ -74,9 +74,8 @@ public class Player : MonoBehaviour
 
     void ResetMoto(bool resurected)
     {
-        var collider = GetComponent<Collider>();
         // Turns the collider back on, since Die disables it after a crash.
-        collider.enabled = true;
+        GetComponent<Collider>().enabled = true;
 
         if (m_moto != null)
         {
@@ -208,8 +207,7 @@ public class Player : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        var collider = collision.collider;
-        Enemy enemy = collider.gameObject.GetComponent<Enemy>();
+        Enemy enemy = collision.collider.gameObject.GetComponent<Enemy>();
         // m_has_hit makes the crash happen only once even if several enemy contacts arrive.
         if (enemy != null && !m_has_hit)
 		{

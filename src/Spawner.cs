@@ -181,9 +181,7 @@ class Spawner : MonoBehaviour
             // Random.Range with int bounds leaves out the upper bound, so side is 0..2.
             int side = Random.Range(0, m_rails.Length);
             
-            Vector3 railPosition;
-		
-			railPosition = new Vector3(m_rails[side], 0, m_player.transform.position.z + Random.Range(minDistanceSpawn, maxDistanceSpawn));
+			Vector3 railPosition = new Vector3(m_rails[side], 0, m_player.transform.position.z + Random.Range(minDistanceSpawn, maxDistanceSpawn));
 			var newEnemy = enemiesPrefab[Random.Range(0, enemiesPrefab.Count)];
 			var enemyColliderSizes = newEnemy.GetComponent<BoxCollider>();
 			// Predicts the new car's box at its spawn point from the prefab collider.
