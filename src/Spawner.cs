@@ -126,7 +126,7 @@ class Spawner : MonoBehaviour
                 return true;
             }
 
-            if (i.transform.position.z < m_player.transform.position.z - 50)
+            if (i.transform.position.z < m_player.transform.position.z - distanceDestroyBehind)
 			{
 				Destroy(i.gameObject);
 				return true;
